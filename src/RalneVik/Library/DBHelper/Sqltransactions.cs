@@ -1,0 +1,85 @@
+using MySql.Data.MySqlClient;
+
+namespace RalneVik.Library.DBHelper
+{
+    /// <summary>
+    /// Holds one connection and one transaction in static fields, so every caller in the process
+    /// shares them.
+    /// </summary>
+    public sealed class SqlTransactions
+    {
+        private static MySqlConnection conn;
+        public SqlTransactions()
+        {
+            
+        }
+        public static MySqlConnection GetConnection(string connectionString)
+        {
+
+            // The connection is created only once. Later calls return it whatever connection
+            // string they pass.
+            if (conn == null)
+            {
+                conn = new MySqlConnection(connectionString);
+            }
+            return conn;
+        }
+        private static MySqlTransaction MySqlTransaction;
+        public static MySqlTransaction BeginTransaction(string connectionString)
+        {
+            conn = GetConnection(connectionString);
+            MySqlTransaction = null;
+            // An open connection is closed and reopened so the new transaction starts on a fresh
+            // session.
+            if (conn.State == System.Data.ConnectionState.Open)
+                conn.Close();
+            conn.Open();
+            MySqlTransaction = conn.BeginTransaction();
+            return MySqlTransaction;
+        }
+
+        public static MySqlTransaction GetTransaction(string connectionString)
+        {
+            // Reuses the current transaction when one exists. Otherwise it opens the connection
+            // and begins one.
+            if (MySqlTransaction == null )
+            {
+                conn = GetConnection(connectionString);
+                if (conn.State == System.Data.ConnectionState.Open)
+                    conn.Close();
+                conn.Open();
+                MySqlTransaction = conn.BeginTransaction();
+            }
+            return MySqlTransaction;
+        }
+
+        public static void CommitTransaction()
+        {
+            // Commits, then closes the shared connection, so the next unit of work starts with
+            // BeginTransaction.
+            MySqlTransaction.Commit();
+            DisposeTransaction();
+        }
+        private static void DisposeTransaction()
+        {
+            if (MySqlTransaction != null)
+                MySqlTransaction.Dispose();
+            closeConnection();
+        }
+        public static void RollbackTransaction()
+        {
+            // Rollback is skipped when no transaction was begun, so this can run from a catch
+            // block.
+            if (MySqlTransaction != null)
+                MySqlTransaction.Rollback();
+            DisposeTransaction();
+        }
+        public static void closeConnection()
+        {
+            if (conn != null)
+                if (conn.State == System.Data.ConnectionState.Open)
+                    conn.Close();
+        }
+
+    }
+}
