@@ -9,6 +9,7 @@ using System.Text;
 using System.Web;
 using RalneVik.Library.DBHelper;
 using RalneVik.Library.Utilities;
+using MySqlHelper = RalneVik.Library.DBHelper.MySqlHelper;
 using Newtonsoft.Json;
 using System.Configuration;
 

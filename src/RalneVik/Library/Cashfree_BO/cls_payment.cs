@@ -5,6 +5,7 @@ using System.Data;
 using System.Web;
 using RalneVik.Library.DBHelper;
 using RalneVik.Library.Utilities;
+using MySqlHelper = RalneVik.Library.DBHelper.MySqlHelper;
 
 namespace RalneVik.Library.Cashfree_BO
 {

@@ -64,6 +64,7 @@ namespace RalneVik.Library.DBHelper
         {
             if (MySqlTransaction != null)
                 MySqlTransaction.Dispose();
+            MySqlTransaction = null;
             closeConnection();
         }
         public static void RollbackTransaction()

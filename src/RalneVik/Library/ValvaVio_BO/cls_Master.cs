@@ -6,6 +6,7 @@ using System.Data;
 using System.Web;
 using RalneVik.Library.DBHelper;
 using RalneVik.Library.Utilities;
+using MySqlHelper = RalneVik.Library.DBHelper.MySqlHelper;
 
 namespace RalneVik.Library.ValvaVio_BO
 {

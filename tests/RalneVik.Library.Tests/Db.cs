@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Data;
+using MySql.Data.MySqlClient;
+using RalneVik.Library.Utilities;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RalneVik.Library.Tests
+{
+    /// <summary>Plain SQL for the tests' own rows, on the library's connection string.</summary>
+    static class Db
+    {
+        public static DataTable Query(string sql, params object[] values)
+        {
+            using var conn = new MySqlConnection(GlobalVars.strConn);
+            using var cmd = Command(conn, sql, values);
+            var table = new DataTable();
+            new MySqlDataAdapter(cmd).Fill(table);
+            return table;
+        }
+
+        public static object Scalar(string sql, params object[] values) => Query(sql, values).Rows[0][0];
+
+        // Insert("group_master", "group_name", "A", ...) adds one row and returns its new id.
+        public static int Insert(string table, params object[] namesAndValues)
+        {
+            var names = new List<string>();
+            var values = new List<object>();
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                names.Add((string)namesAndValues[i]);
+                values.Add(namesAndValues[i + 1]);
+            }
+            var marks = string.Join(",", names.ConvertAll(n => "@p" + names.IndexOf(n)));
+            using var conn = new MySqlConnection(GlobalVars.strConn);
+            using var cmd = Command(conn, $"INSERT INTO {table} ({string.Join(",", names)}) VALUES ({marks})", values.ToArray());
+            cmd.ExecuteNonQuery();
+            return (int)cmd.LastInsertedId;
+        }
+
+        static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
+        {
+            conn.Open();
+            var cmd = new MySqlCommand(sql, conn);
+            for (int i = 0; i < values.Length; i++)
+                cmd.Parameters.AddWithValue("@p" + i, values[i]);
+            return cmd;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+#!/usr/bin/env bash
+# The project's one test command: as root on a clean Debian machine it installs what the tests
+# need, starts MariaDB on 127.0.0.1 with db/schema.sql and the local servers, and runs dotnet test.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+root=$PWD
+work=/tmp/ralnevik-test
+mkdir -p "$work"
+
+if ! command -v mariadbd >/dev/null; then
+  apt-get update -q
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -q mariadb-server
+fi
+
+if ! mariadb-admin ping >/dev/null 2>&1; then
+  service mariadb start || (mariadbd-safe --bind-address=127.0.0.1 >/dev/null 2>&1 &)
+  for i in $(seq 30); do mariadb-admin ping >/dev/null 2>&1 && break; sleep 1; done
+fi
+
+mariadb <<'SQL'
+DROP DATABASE IF EXISTS ralnevik;
+CREATE DATABASE ralnevik CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE USER IF NOT EXISTS 'ralnevik'@'localhost' IDENTIFIED BY 'ralnevik';
+CREATE USER IF NOT EXISTS 'ralnevik'@'127.0.0.1' IDENTIFIED BY 'ralnevik';
+GRANT ALL ON ralnevik.* TO 'ralnevik'@'localhost';
+GRANT ALL ON ralnevik.* TO 'ralnevik'@'127.0.0.1';
+SQL
+mariadb ralnevik < db/schema.sql
+
+pids=()
+trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
+
+dotnet test tests/RalneVik.Library.Tests
