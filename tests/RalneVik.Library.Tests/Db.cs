@@ -11,6 +11,9 @@ namespace RalneVik.Library.Tests
     /// <summary>Plain SQL for the tests' own rows, on the library's connection string.</summary>
     static class Db
     {
+        // imgPath and BaseUrl of App.config: the static file server of tests/run.sh.
+        public const string Url = "http://127.0.0.1:8765/";
+
         public static DataTable Query(string sql, params object[] values)
         {
             using var conn = new MySqlConnection(GlobalVars.strConn);
