@@ -133,3 +133,267 @@ BEGIN
 END$$
 
 DELIMITER ;
+
+-- Clubs, members and payment links (cls_marketplace, cls_event_v2)
+CREATE TABLE group_master (
+  pk_group_master_id INT AUTO_INCREMENT PRIMARY KEY,
+  group_name VARCHAR(200),
+  club_image VARCHAR(200),
+  fk_district_master_id INT
+);
+CREATE TABLE member_master_profile (
+  pk_member_master_profile_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_group_master_id INT,
+  member_name VARCHAR(200),
+  fk_countrycode_id INT DEFAULT 0,
+  MobileNumber VARCHAR(20),
+  EmailID VARCHAR(200),
+  fk_designation_id INT DEFAULT 0
+);
+CREATE TABLE paymentlink (
+  pk_payment_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_groupmaster_id INT,
+  Fk_userID INT,
+  purpose VARCHAR(200),
+  amount DECIMAL(12,2),
+  purposelogo VARCHAR(200),
+  purposeeventimage VARCHAR(200),
+  Background_image VARCHAR(200),
+  SelectedYear VARCHAR(9),
+  is_event TINYINT DEFAULT 0
+);
+CREATE TABLE memberpayment (
+  pk_memberpayment_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_payment_id INT,
+  Fk_member_master_profile_id INT,
+  member_name VARCHAR(200),
+  fk_countrycode_id INT,
+  MobileNumber VARCHAR(20),
+  EmailID VARCHAR(200),
+  fk_tshirtsize_id INT,
+  Fk_foodTypeId INT,
+  foodtype VARCHAR(50),
+  partnername VARCHAR(200),
+  countryid INT,
+  partnermobilenumber VARCHAR(20),
+  partneremailid VARCHAR(200),
+  partnergender VARCHAR(20),
+  remark VARCHAR(500),
+  DistrictNumber VARCHAR(50),
+  Clubname VARCHAR(200),
+  amount DECIMAL(12,2),
+  remark1 VARCHAR(500),
+  remark2 VARCHAR(500),
+  fk_designation_id INT,
+  transaction_id VARCHAR(100),
+  fk_registration_type_id INT,
+  Instamojopayment_id VARCHAR(100),
+  payment_request_id VARCHAR(100),
+  payment_status VARCHAR(50),
+  is_paid TINYINT DEFAULT 0,
+  redirect_url VARCHAR(500),
+  webhook_url VARCHAR(500),
+  Paymentgatewaytype INT,
+  cf_order_id VARCHAR(50),
+  order_id VARCHAR(100)
+);
+CREATE TABLE paymentlink_segregation (
+  pk_segregation_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_payment_id INT,
+  head_name VARCHAR(200),
+  amount DECIMAL(12,2)
+);
+CREATE TABLE whatsapp_email_balance (
+  fk_groupmaster_id INT PRIMARY KEY,
+  whatsapp_balance INT,
+  email_balance INT
+);
+
+-- A registration with its link's columns and its member's club.
+CREATE VIEW memberpayment_detail AS
+  SELECT mp.*, l.purpose, l.amount AS link_amount, l.purposelogo, l.purposeeventimage, l.Background_image,
+    l.Fk_userID, l.SelectedYear, l.is_event, l.fk_groupmaster_id, mm.fk_group_master_id AS member_club_id,
+    g.group_name, g.club_image
+  FROM memberpayment mp
+  JOIN paymentlink l ON l.pk_payment_id = mp.fk_payment_id
+  LEFT JOIN member_master_profile mm ON mm.pk_member_master_profile_id = mp.Fk_member_master_profile_id
+  LEFT JOIN group_master g ON g.pk_group_master_id = mm.fk_group_master_id;
+
+DELIMITER $$
+
+-- Paid registrations on a link of the members of one club.
+CREATE FUNCTION link_paid_count(p_payment_id INT, p_club_id INT) RETURNS INT READS SQL DATA
+BEGIN
+  RETURN (SELECT COUNT(*) FROM memberpayment_detail
+          WHERE fk_payment_id = p_payment_id AND member_club_id = p_club_id AND is_paid = 1);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getalllink(IN p_fk_groupmaster_id INT, IN p_SelectedYear VARCHAR(9))
+BEGIN
+  SELECT l.*, g.group_name, g.club_image FROM paymentlink l
+  JOIN group_master g ON g.pk_group_master_id = l.fk_groupmaster_id
+  WHERE l.fk_groupmaster_id = p_fk_groupmaster_id AND l.SelectedYear = p_SelectedYear
+  ORDER BY l.pk_payment_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getallmembersagainstlink(IN p_Fk_paymentID INT, IN p_fk_group_id INT, IN p_Filter_Fk_club_id INT)
+BEGIN
+  SELECT * FROM memberpayment_detail
+  WHERE fk_payment_id = p_Fk_paymentID
+    AND (p_fk_group_id = 0 OR fk_groupmaster_id = p_fk_group_id)
+    AND (p_Filter_Fk_club_id = 0 OR member_club_id = p_Filter_Fk_club_id)
+  ORDER BY pk_memberpayment_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getallmembersagainstlink_new(IN p_Fk_paymentID INT, IN p_Filter_Fk_club_id INT)
+BEGIN
+  CALL Web_Instamojo_getallmembersagainstlink(p_Fk_paymentID, 0, p_Filter_Fk_club_id);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_BindDistrictlist(IN p_Fk_paymentID INT)
+BEGIN
+  SELECT d.*, (SELECT SUM(link_paid_count(p_Fk_paymentID, g.pk_group_master_id)) FROM group_master g
+               WHERE g.fk_district_master_id = d.pk_district_master_id) AS paid_count
+  FROM district_master d ORDER BY d.DistrictNumber;
+  SELECT g.*, link_paid_count(p_Fk_paymentID, g.pk_group_master_id) AS paid_count
+  FROM group_master g ORDER BY g.group_name;
+  SELECT * FROM paymentlink WHERE pk_payment_id = p_Fk_paymentID;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getBindClublist_new(IN p_Fk_paymentID INT, IN p_fk_district_master_id INT)
+BEGIN
+  SELECT g.*, link_paid_count(p_Fk_paymentID, g.pk_group_master_id) AS paid_count
+  FROM group_master g WHERE g.fk_district_master_id = p_fk_district_master_id ORDER BY g.group_name;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getBindClublist(IN p_Fk_paymentID INT, IN p_fk_group_id INT)
+BEGIN
+  DECLARE v_district INT;
+  SELECT fk_district_master_id INTO v_district FROM group_master WHERE pk_group_master_id = p_fk_group_id;
+  CALL Web_Instamojo_getBindClublist_new(p_Fk_paymentID, v_district);
+  SELECT l.*, g.group_name, g.club_image FROM paymentlink l
+  LEFT JOIN group_master g ON g.pk_group_master_id = l.fk_groupmaster_id
+  WHERE l.pk_payment_id = p_Fk_paymentID;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getlinkDetails(IN p_pk_memberpayment_id INT)
+BEGIN
+  SELECT * FROM memberpayment_detail WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getlinkDetails_new(IN p_Fk_member_master_profile_id INT, IN p_fk_payment_id INT)
+BEGIN
+  SELECT * FROM memberpayment_detail
+  WHERE Fk_member_master_profile_id = p_Fk_member_master_profile_id AND fk_payment_id = p_fk_payment_id
+  ORDER BY pk_memberpayment_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_GetSegregationListofpaymentlink(IN p_fk_payment_id INT, IN p_profile_id INT)
+BEGIN
+  SELECT s.*, IFNULL((SELECT MAX(is_paid) FROM memberpayment
+                      WHERE fk_payment_id = s.fk_payment_id AND Fk_member_master_profile_id = p_profile_id), 0) AS is_paid
+  FROM paymentlink_segregation s WHERE s.fk_payment_id = p_fk_payment_id ORDER BY s.pk_segregation_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_UpdatememberDetails(INOUT p_pk_memberpayment_out_id DECIMAL(18,0), IN p_pk_memberpayment_id INT,
+  IN p_fk_tshirtsize_id INT, IN p_foodtype VARCHAR(50), IN p_partnername VARCHAR(200), IN p_countryid INT,
+  IN p_partnermobilenumber VARCHAR(20), IN p_partneremailid VARCHAR(200), IN p_partnergender VARCHAR(20), IN p_remark VARCHAR(500))
+BEGIN
+  UPDATE memberpayment SET fk_tshirtsize_id = p_fk_tshirtsize_id, foodtype = p_foodtype, partnername = p_partnername,
+    countryid = p_countryid, partnermobilenumber = p_partnermobilenumber, partneremailid = p_partneremailid,
+    partnergender = p_partnergender, remark = p_remark
+  WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+  SELECT IFNULL(MAX(pk_memberpayment_id), 0) INTO p_pk_memberpayment_out_id
+  FROM memberpayment WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+END$$
+
+-- Inserts the registration when p_pk_memberpayment_id is 0, else updates it; returns the row.
+-- The callers with fewer fields pass NULL for the rest, which an update leaves as they are.
+CREATE PROCEDURE web_cashfree_event_AddupdateEventPaymentlinkMemberdetails(IN p_pk_memberpayment_id INT,
+  IN p_fk_paymentlink_id INT, IN p_Fk_member_master_profile_id INT, IN p_member_name VARCHAR(200),
+  IN p_fk_countrycode_id INT, IN p_MobileNumber VARCHAR(20), IN p_EmailID VARCHAR(200), IN p_fk_tshirtsize_id INT,
+  IN p_Fk_foodTypeId INT, IN p_partnername VARCHAR(200), IN p_countryid INT, IN p_partnermobilenumber VARCHAR(20),
+  IN p_partneremailid VARCHAR(200), IN p_partnergender VARCHAR(20), IN p_remark VARCHAR(500),
+  IN p_DistrictNumber VARCHAR(50), IN p_Clubname VARCHAR(200), IN p_amount DECIMAL(12,2), IN p_remark1 VARCHAR(500),
+  IN p_remark2 VARCHAR(500), IN p_fk_designation_id INT, IN p_transaction_id VARCHAR(100), IN p_fk_registration_type_id INT)
+BEGIN
+  IF p_pk_memberpayment_id = 0 THEN
+    INSERT INTO memberpayment (fk_payment_id, Fk_member_master_profile_id, member_name, fk_countrycode_id, MobileNumber,
+      EmailID, fk_tshirtsize_id, Fk_foodTypeId, partnername, countryid, partnermobilenumber, partneremailid,
+      partnergender, remark, DistrictNumber, Clubname, amount, remark1, remark2, fk_designation_id, transaction_id,
+      fk_registration_type_id)
+    VALUES (p_fk_paymentlink_id, p_Fk_member_master_profile_id, p_member_name, p_fk_countrycode_id, p_MobileNumber,
+      p_EmailID, p_fk_tshirtsize_id, p_Fk_foodTypeId, p_partnername, p_countryid, p_partnermobilenumber,
+      p_partneremailid, p_partnergender, p_remark, p_DistrictNumber, p_Clubname, p_amount, p_remark1, p_remark2,
+      p_fk_designation_id, p_transaction_id, p_fk_registration_type_id);
+    SET p_pk_memberpayment_id = LAST_INSERT_ID();
+  ELSE
+    UPDATE memberpayment SET fk_payment_id = p_fk_paymentlink_id, Fk_member_master_profile_id = p_Fk_member_master_profile_id,
+      member_name = p_member_name, fk_countrycode_id = p_fk_countrycode_id, MobileNumber = p_MobileNumber,
+      EmailID = p_EmailID, fk_tshirtsize_id = p_fk_tshirtsize_id, Fk_foodTypeId = p_Fk_foodTypeId,
+      partnername = p_partnername, countryid = p_countryid, partnermobilenumber = p_partnermobilenumber,
+      partneremailid = p_partneremailid, partnergender = p_partnergender, remark = p_remark,
+      DistrictNumber = p_DistrictNumber, Clubname = p_Clubname, amount = p_amount,
+      remark1 = IFNULL(p_remark1, remark1), remark2 = IFNULL(p_remark2, remark2),
+      fk_designation_id = IFNULL(p_fk_designation_id, fk_designation_id),
+      transaction_id = IFNULL(p_transaction_id, transaction_id),
+      fk_registration_type_id = IFNULL(p_fk_registration_type_id, fk_registration_type_id)
+    WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+  END IF;
+  SELECT * FROM memberpayment WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+END$$
+
+CREATE PROCEDURE Web_Instamojo_AddupdateEventPaymentlinkMemberdetails(IN p_pk_memberpayment_id INT,
+  IN p_fk_paymentlink_id INT, IN p_Fk_member_master_profile_id INT, IN p_member_name VARCHAR(200),
+  IN p_fk_countrycode_id INT, IN p_MobileNumber VARCHAR(20), IN p_EmailID VARCHAR(200), IN p_fk_tshirtsize_id INT,
+  IN p_Fk_foodTypeId INT, IN p_partnername VARCHAR(200), IN p_countryid INT, IN p_partnermobilenumber VARCHAR(20),
+  IN p_partneremailid VARCHAR(200), IN p_partnergender VARCHAR(20), IN p_remark VARCHAR(500),
+  IN p_DistrictNumber VARCHAR(50), IN p_Clubname VARCHAR(200), IN p_amount DECIMAL(12,2), IN p_remark1 VARCHAR(500),
+  IN p_remark2 VARCHAR(500), IN p_fk_designation_id INT, IN p_transaction_id VARCHAR(100))
+BEGIN
+  CALL web_cashfree_event_AddupdateEventPaymentlinkMemberdetails(p_pk_memberpayment_id, p_fk_paymentlink_id,
+    p_Fk_member_master_profile_id, p_member_name, p_fk_countrycode_id, p_MobileNumber, p_EmailID, p_fk_tshirtsize_id,
+    p_Fk_foodTypeId, p_partnername, p_countryid, p_partnermobilenumber, p_partneremailid, p_partnergender, p_remark,
+    p_DistrictNumber, p_Clubname, p_amount, p_remark1, p_remark2, p_fk_designation_id, p_transaction_id, NULL);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_UpdatememberDetails_new(IN p_pk_memberpayment_id INT,
+  IN p_fk_paymentlink_id INT, IN p_Fk_member_master_profile_id INT, IN p_member_name VARCHAR(200),
+  IN p_fk_countrycode_id INT, IN p_MobileNumber VARCHAR(20), IN p_EmailID VARCHAR(200), IN p_fk_tshirtsize_id INT,
+  IN p_Fk_foodTypeId INT, IN p_partnername VARCHAR(200), IN p_countryid INT, IN p_partnermobilenumber VARCHAR(20),
+  IN p_partneremailid VARCHAR(200), IN p_partnergender VARCHAR(20), IN p_remark VARCHAR(500),
+  IN p_DistrictNumber VARCHAR(50), IN p_Clubname VARCHAR(200), IN p_amount DECIMAL(12,2))
+BEGIN
+  CALL web_cashfree_event_AddupdateEventPaymentlinkMemberdetails(p_pk_memberpayment_id, p_fk_paymentlink_id,
+    p_Fk_member_master_profile_id, p_member_name, p_fk_countrycode_id, p_MobileNumber, p_EmailID, p_fk_tshirtsize_id,
+    p_Fk_foodTypeId, p_partnername, p_countryid, p_partnermobilenumber, p_partneremailid, p_partnergender, p_remark,
+    p_DistrictNumber, p_Clubname, p_amount, NULL, NULL, NULL, NULL, NULL);
+END$$
+
+-- Event links: the same lists as the payment links.
+CREATE PROCEDURE Web_Instamojo_EventpaymentlinkDistrictlist(IN p_Fk_paymentID INT)
+BEGIN
+  CALL Web_Instamojo_BindDistrictlist(p_Fk_paymentID);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_EventpaymentlinkBindClublist_new(IN p_Fk_paymentID INT, IN p_fk_district_master_id INT)
+BEGIN
+  CALL Web_Instamojo_getBindClublist_new(p_Fk_paymentID, p_fk_district_master_id);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getEventpaymentlink_memberlist(IN p_Fk_paymentID INT, IN p_Filter_Fk_club_id INT)
+BEGIN
+  CALL Web_Instamojo_getallmembersagainstlink(p_Fk_paymentID, 0, p_Filter_Fk_club_id);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_getEventpaymentlinkDetails(IN p_Fk_member_master_profile_id INT, IN p_fk_payment_id INT)
+BEGIN
+  CALL Web_Instamojo_getlinkDetails_new(p_Fk_member_master_profile_id, p_fk_payment_id);
+END$$
+
+CREATE PROCEDURE getwhatsappemailbalance(IN p_fk_groupmaster_id INT)
+BEGIN
+  SELECT * FROM whatsapp_email_balance WHERE fk_groupmaster_id = p_fk_groupmaster_id;
+END$$
+
+DELIMITER ;

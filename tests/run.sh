@@ -29,5 +29,11 @@ mariadb ralnevik < db/schema.sql
 
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
+wait_port() { for i in $(seq 50); do (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null && return; sleep 0.2; done; echo "nothing on port $1"; exit 1; }
+
+# imgPath and BaseUrl: a static file server of the tests' files.
+/usr/bin/python3 -m http.server 8765 --bind 127.0.0.1 --directory tests/RalneVik.Library.Tests/www >"$work/http.log" 2>&1 &
+pids+=($!)
+wait_port 8765
 
 dotnet test tests/RalneVik.Library.Tests

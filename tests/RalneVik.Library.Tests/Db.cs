@@ -42,6 +42,29 @@ namespace RalneVik.Library.Tests
             return (int)cmd.LastInsertedId;
         }
 
+        // The club year the library computes, July to June: "2024-2025".
+        public static string ClubYear
+        {
+            get
+            {
+                int from = System.DateTime.Now.Month >= 7 ? System.DateTime.Now.Year : System.DateTime.Now.Year - 1;
+                return from + "-" + (from + 1);
+            }
+        }
+
+        public static int Club(int district, string image = "") =>
+            Insert("group_master", "group_name", "Club", "club_image", image, "fk_district_master_id", district);
+
+        public static int Member(int club) =>
+            Insert("member_master_profile", "fk_group_master_id", club, "member_name", "Asha", "MobileNumber", "9000000001", "EmailID", "asha@example.org");
+
+        public static int Link(int club, string year, string logo = "logo.png", int isEvent = 0) =>
+            Insert("paymentlink", "fk_groupmaster_id", club, "Fk_userID", 42, "purpose", "Picnic", "amount", 500, "purposelogo", logo,
+                "purposeeventimage", "ev.png", "Background_image", "", "SelectedYear", year, "is_event", isEvent);
+
+        public static int Registration(int link, int member, int paid = 0) =>
+            Insert("memberpayment", "fk_payment_id", link, "Fk_member_master_profile_id", member, "member_name", "Asha", "is_paid", paid);
+
         static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
         {
             conn.Open();
