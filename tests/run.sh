@@ -12,6 +12,11 @@ if ! command -v mariadbd >/dev/null; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q mariadb-server
 fi
 
+if ! /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || ! command -v openssl >/dev/null || ! command -v update-ca-certificates >/dev/null; then
+  apt-get update -q
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -q python3-aiosmtpd openssl ca-certificates
+fi
+
 if ! mariadb-admin ping >/dev/null 2>&1; then
   service mariadb start || (mariadbd-safe --bind-address=127.0.0.1 >/dev/null 2>&1 &)
   for i in $(seq 30); do mariadb-admin ping >/dev/null 2>&1 && break; sleep 1; done
@@ -35,5 +40,21 @@ wait_port() { for i in $(seq 50); do (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/nu
 /usr/bin/python3 -m http.server 8765 --bind 127.0.0.1 --directory tests/RalneVik.Library.Tests/www >"$work/http.log" 2>&1 &
 pids+=($!)
 wait_port 8765
+
+# smtpservernorply: an SMTP stand-in with STARTTLS under a self-signed certificate for localhost
+# that the machine trusts; every message lands in the Maildir $work/mail.
+tls=/etc/ralnevik-smtp
+if [ ! -f /usr/local/share/ca-certificates/ralnevik-smtp.crt ] || [ ! -f $tls/key.pem ]; then
+  mkdir -p $tls
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+    -keyout $tls/key.pem -out $tls/cert.pem 2>/dev/null
+  cp $tls/cert.pem /usr/local/share/ca-certificates/ralnevik-smtp.crt
+  update-ca-certificates >/dev/null
+fi
+rm -rf "$work/mail"
+/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:8025 --tlscert $tls/cert.pem --tlskey $tls/key.pem \
+  -c aiosmtpd.handlers.Mailbox "$work/mail" >"$work/smtp.log" 2>&1 &
+pids+=($!)
+wait_port 8025
 
 dotnet test tests/RalneVik.Library.Tests
