@@ -397,3 +397,160 @@ BEGIN
 END$$
 
 DELIMITER ;
+
+-- Instamojo payments and settlements
+CREATE TABLE instamojo_payment_request (
+  pk_request_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_memberpayment_id INT,
+  fk_payment_id INT,
+  fk_member_master_profile_id INT,
+  Pk_membership_member_fees_id INT,
+  Fk_membershipdues_id INT,
+  Feestypeflag INT,
+  Modifiedby INT,
+  pid VARCHAR(100) UNIQUE,
+  puser VARCHAR(200),
+  pphone VARCHAR(20),
+  pemail VARCHAR(200),
+  pbuyer_name VARCHAR(200),
+  pamount DECIMAL(12,2),
+  ppurpose VARCHAR(200),
+  pstatus VARCHAR(50),
+  psend_sms TINYINT,
+  psend_email TINYINT,
+  psms_status VARCHAR(50),
+  pemail_status VARCHAR(50),
+  pshorturl VARCHAR(500),
+  plongurl VARCHAR(500),
+  predirect_url VARCHAR(500),
+  pwebhook VARCHAR(500),
+  pscheduled_at VARCHAR(50),
+  pexpires_at VARCHAR(50),
+  pallow_repeated_payments TINYINT,
+  pmark_fulfilled TINYINT,
+  presource_uri VARCHAR(500)
+);
+CREATE TABLE settlement (
+  pk_settlement_id INT AUTO_INCREMENT PRIMARY KEY,
+  Pk_combine_id INT,
+  settlement_id VARCHAR(100),
+  submerchant VARCHAR(200),
+  amount DECIMAL(12,2),
+  type VARCHAR(50),
+  success TINYINT,
+  message VARCHAR(500),
+  ProfileID INT,
+  SelectedYear VARCHAR(9),
+  fk_payment_id INT,
+  group_id INT
+);
+
+DELIMITER $$
+
+CREATE PROCEDURE WEB_Instamojo_UpdateEventPayment_RequestID(IN p_InstamojoPaymentID VARCHAR(100), IN p_pk_memberpayment_id INT,
+  IN p_redirect_url VARCHAR(500), IN p_webhook_url VARCHAR(500))
+BEGIN
+  UPDATE memberpayment SET payment_request_id = p_InstamojoPaymentID, redirect_url = p_redirect_url, webhook_url = p_webhook_url
+  WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+END$$
+
+-- Adds the member's registration on the link if there is none, then stores the payment on it.
+CREATE PROCEDURE Web_Instamojo_AddUpdateMemberonlineonlineentry(IN p_fk_payment_id INT, IN p_profile_id INT,
+  IN p_Instamojopayment_id VARCHAR(100), IN p_payment_status VARCHAR(50), IN p_payment_request_id VARCHAR(100))
+BEGIN
+  DECLARE v_id INT;
+  SELECT MAX(pk_memberpayment_id) INTO v_id FROM memberpayment
+  WHERE fk_payment_id = p_fk_payment_id AND Fk_member_master_profile_id = p_profile_id;
+  IF v_id IS NULL THEN
+    INSERT INTO memberpayment (fk_payment_id, Fk_member_master_profile_id, member_name, fk_countrycode_id, MobileNumber, EmailID, amount)
+    SELECT p_fk_payment_id, p_profile_id, m.member_name, m.fk_countrycode_id, m.MobileNumber, m.EmailID,
+      (SELECT amount FROM paymentlink WHERE pk_payment_id = p_fk_payment_id)
+    FROM member_master_profile m WHERE m.pk_member_master_profile_id = p_profile_id;
+    SET v_id = LAST_INSERT_ID();
+  END IF;
+  CALL Web_Instamojo_AddUpdateMemberonlineonlineentry_New(v_id, p_Instamojopayment_id, p_payment_status, p_payment_request_id);
+END$$
+
+CREATE PROCEDURE Web_Instamojo_AddUpdateMemberonlineonlineentry_New(IN p_pk_memberpayment_id INT,
+  IN p_Instamojopayment_id VARCHAR(100), IN p_payment_status VARCHAR(50), IN p_payment_request_id VARCHAR(100))
+BEGIN
+  UPDATE memberpayment SET Instamojopayment_id = p_Instamojopayment_id, payment_status = p_payment_status,
+    payment_request_id = p_payment_request_id, is_paid = (p_payment_status = 'Credit')
+  WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+  SELECT * FROM memberpayment WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+END$$
+
+-- Stores a payment request record; one with the same pid is replaced.
+CREATE PROCEDURE Web_Instamojo_Paymentlin_addupdatepaymentlindetails_new(IN p_Tpk_memberpayment_id INT,
+  IN p_TFk_payment_id INT, IN p_TFk_member_master_profile_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100),
+  IN p_puser VARCHAR(200), IN p_pphone VARCHAR(20), IN p_pemail VARCHAR(200), IN p_pbuyer_name VARCHAR(200),
+  IN p_pamount DECIMAL(12,2), IN p_ppurpose VARCHAR(200), IN p_pstatus VARCHAR(50), IN p_psend_sms TINYINT,
+  IN p_psend_email TINYINT, IN p_psms_status VARCHAR(50), IN p_pemail_status VARCHAR(50), IN p_pshorturl VARCHAR(500),
+  IN p_plongurl VARCHAR(500), IN p_predirect_url VARCHAR(500), IN p_pwebhook VARCHAR(500), IN p_pscheduled_at VARCHAR(50),
+  IN p_pexpires_at VARCHAR(50), IN p_pallow_repeated_payments TINYINT, IN p_pmark_fulfilled TINYINT, IN p_presource_uri VARCHAR(500))
+BEGIN
+  REPLACE INTO instamojo_payment_request (fk_memberpayment_id, fk_payment_id, fk_member_master_profile_id, Modifiedby,
+    pid, puser, pphone, pemail, pbuyer_name, pamount, ppurpose, pstatus, psend_sms, psend_email, psms_status,
+    pemail_status, pshorturl, plongurl, predirect_url, pwebhook, pscheduled_at, pexpires_at, pallow_repeated_payments,
+    pmark_fulfilled, presource_uri)
+  VALUES (p_Tpk_memberpayment_id, p_TFk_payment_id, p_TFk_member_master_profile_id, p_Modifiedby, p_pid, p_puser,
+    p_pphone, p_pemail, p_pbuyer_name, p_pamount, p_ppurpose, p_pstatus, p_psend_sms, p_psend_email, p_psms_status,
+    p_pemail_status, p_pshorturl, p_plongurl, p_predirect_url, p_pwebhook, p_pscheduled_at, p_pexpires_at,
+    p_pallow_repeated_payments, p_pmark_fulfilled, p_presource_uri);
+  SELECT * FROM instamojo_payment_request WHERE pk_request_id = LAST_INSERT_ID();
+END$$
+
+CREATE PROCEDURE Web_Instamojo_UpdateSettlementDetails(INOUT p_Pk_combine_Out_id DECIMAL(18,0), IN p_Pk_combine_id INT,
+  IN p_settlement_id VARCHAR(100), IN p_submerchant VARCHAR(200), IN p_amount DECIMAL(12,2), IN p_type VARCHAR(50),
+  IN p_success TINYINT, IN p_message VARCHAR(500), IN p_ProfileID INT, IN p_SelectedYear VARCHAR(9),
+  IN p_fk_payment_id INT, IN p_group_id INT)
+BEGIN
+  SELECT MAX(pk_settlement_id) INTO p_Pk_combine_Out_id FROM settlement WHERE settlement_id = p_settlement_id;
+  IF p_Pk_combine_Out_id IS NULL THEN
+    INSERT INTO settlement (settlement_id) VALUES (p_settlement_id);
+    SET p_Pk_combine_Out_id = LAST_INSERT_ID();
+  END IF;
+  UPDATE settlement SET Pk_combine_id = p_Pk_combine_id, submerchant = p_submerchant, amount = p_amount, type = p_type,
+    success = p_success, message = p_message, ProfileID = p_ProfileID, SelectedYear = p_SelectedYear,
+    fk_payment_id = p_fk_payment_id, group_id = p_group_id
+  WHERE pk_settlement_id = p_Pk_combine_Out_id;
+END$$
+
+-- The members whose link registration or membership fee carries that Instamojo payment id.
+CREATE PROCEDURE Get_Instamojo_memberIDs(IN p_Var_PaymentID VARCHAR(100))
+BEGIN
+  SELECT pk_member_master_profile_id, member_name, EmailID, MobileNumber FROM member_master_profile
+  WHERE pk_member_master_profile_id IN (
+    SELECT Fk_member_master_profile_id FROM memberpayment WHERE Instamojopayment_id = p_Var_PaymentID
+    UNION SELECT fk_member_master_profile_id FROM membership_member_fees WHERE Instamojopayment_id = p_Var_PaymentID);
+END$$
+
+DELIMITER ;
+
+-- Membership and district dues (cls_marketplace, cls_membershipdues)
+CREATE TABLE membership_member_fees (
+  Pk_membership_member_fees_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_membershipdues_id INT,
+  fk_member_master_profile_id INT,
+  Feestype INT,
+  amount DECIMAL(12,2),
+  is_paid TINYINT DEFAULT 0,
+  payment_status VARCHAR(50),
+  Instamojopayment_id VARCHAR(100),
+  payment_request_id VARCHAR(100),
+  cf_order_id VARCHAR(50),
+  order_id VARCHAR(100),
+  redirect_url VARCHAR(500),
+  webhook_url VARCHAR(500),
+  pid VARCHAR(100),
+  isonoffline INT,
+  Paymenttype INT,
+  bankname VARCHAR(200),
+  chequnumber VARCHAR(50),
+  photo VARCHAR(200),
+  givento VARCHAR(200),
+  BankTransactionID VARCHAR(100),
+  paymentdate VARCHAR(30),
+  remark VARCHAR(500),
+  Modifiedby INT
+);
