@@ -554,3 +554,190 @@ CREATE TABLE membership_member_fees (
   remark VARCHAR(500),
   Modifiedby INT
 );
+CREATE TABLE membershipdues (
+  pk_Membershipdues_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_group_master_id INT,
+  purpose VARCHAR(200),
+  purposelogo VARCHAR(200),
+  purposeeventimage VARCHAR(200),
+  Background_image VARCHAR(200),
+  SelectedYear VARCHAR(9)
+);
+CREATE TABLE districtdues (
+  pk_DistrictDues_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_district_master_id INT,
+  purpose VARCHAR(200),
+  purposelogo VARCHAR(200),
+  purposeeventimage VARCHAR(200),
+  Background_image VARCHAR(200),
+  SelectedYear VARCHAR(9)
+);
+-- A club's district-dues fee: the paid, payment and offline fields of a membership fee.
+CREATE TABLE districtdues_club_member_fees LIKE membership_member_fees;
+ALTER TABLE districtdues_club_member_fees
+  CHANGE Pk_membership_member_fees_id Pk_DistrictDues_club_member_fees_id INT AUTO_INCREMENT,
+  CHANGE fk_membershipdues_id fk_DistrictDues_id INT,
+  CHANGE fk_member_master_profile_id fk_DistrictDues_Club_member_id INT,
+  ADD fk_group_master_id INT AFTER fk_DistrictDues_id;
+
+-- A fee row with its dues and its member or club.
+CREATE VIEW membership_fee_detail AS
+  SELECT f.*, d.fk_group_master_id, d.purpose, d.SelectedYear, m.member_name, m.EmailID, m.MobileNumber
+  FROM membership_member_fees f
+  JOIN membershipdues d ON d.pk_Membershipdues_id = f.fk_membershipdues_id
+  LEFT JOIN member_master_profile m ON m.pk_member_master_profile_id = f.fk_member_master_profile_id;
+CREATE VIEW districtdues_fee_detail AS
+  SELECT f.*, d.fk_district_master_id, d.purpose, d.SelectedYear, g.group_name, m.member_name
+  FROM districtdues_club_member_fees f
+  JOIN districtdues d ON d.pk_DistrictDues_id = f.fk_DistrictDues_id
+  LEFT JOIN group_master g ON g.pk_group_master_id = f.fk_group_master_id
+  LEFT JOIN member_master_profile m ON m.pk_member_master_profile_id = f.fk_DistrictDues_Club_member_id;
+
+DELIMITER $$
+
+CREATE PROCEDURE Web_getMembershipduesMemberDetails(IN p_Fk_member_master_profile_id INT, IN p_fk_Membershipdues_id INT)
+BEGIN
+  SELECT * FROM membership_fee_detail
+  WHERE fk_member_master_profile_id = p_Fk_member_master_profile_id AND fk_membershipdues_id = p_fk_Membershipdues_id
+  ORDER BY Pk_membership_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_getMembershipduesMemberDetails_V1(IN p_Fk_member_master_profile_id INT, IN p_fk_Membershipdues_id INT)
+BEGIN
+  CALL Web_getMembershipduesMemberDetails(p_Fk_member_master_profile_id, p_fk_Membershipdues_id);
+END$$
+
+CREATE PROCEDURE Web_getDistrictduesClubDetails(IN p_fk_group_master_id INT, IN p_fk_DistrictDues_id INT)
+BEGIN
+  SELECT * FROM districtdues_fee_detail
+  WHERE fk_group_master_id = p_fk_group_master_id AND fk_DistrictDues_id = p_fk_DistrictDues_id
+  ORDER BY Pk_DistrictDues_club_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_membershpdues_GetMembershipDuesMemberlistAndDetails(IN p_Fk_Membershipdues_id INT)
+BEGIN
+  SELECT * FROM membership_fee_detail WHERE fk_membershipdues_id = p_Fk_Membershipdues_id
+  ORDER BY member_name, Pk_membership_member_fees_id;
+  SELECT * FROM membershipdues WHERE pk_Membershipdues_id = p_Fk_Membershipdues_id;
+END$$
+
+CREATE PROCEDURE Web_membershpdues_GetMembershipDuesMemberlistAndDetails_V1(IN p_Fk_Membershipdues_id INT)
+BEGIN
+  CALL Web_membershpdues_GetMembershipDuesMemberlistAndDetails(p_Fk_Membershipdues_id);
+END$$
+
+CREATE PROCEDURE Web_Districtdues_GetDistrictDuesClublistAndDetails(IN p_pk_DistrictDues_id INT)
+BEGIN
+  SELECT * FROM districtdues_fee_detail WHERE fk_DistrictDues_id = p_pk_DistrictDues_id
+  ORDER BY group_name, Pk_DistrictDues_club_member_fees_id;
+  SELECT * FROM districtdues WHERE pk_DistrictDues_id = p_pk_DistrictDues_id;
+END$$
+
+CREATE PROCEDURE WEB_UpdateMembershipDues_InstamojoPayment_RequestID_V1(INOUT p_out_id DECIMAL(18,0),
+  IN p_InstamojoPaymentID VARCHAR(100), IN p_Pk_membership_member_fees_id INT, IN p_Fk_membershipDues_ID INT)
+BEGIN
+  UPDATE membership_member_fees SET payment_request_id = p_InstamojoPaymentID
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipDues_ID;
+  SELECT IFNULL(MAX(Pk_membership_member_fees_id), 0) INTO p_out_id FROM membership_member_fees
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipDues_ID;
+END$$
+
+CREATE PROCEDURE WEB_UpdateDistrictDues_InstamojoPayment_RequestID(INOUT p_out_id DECIMAL(18,0),
+  IN p_InstamojoPaymentID VARCHAR(100), IN p_Pk_DistrictDues_club_member_fees_id INT, IN p_fk_District_Dues_id INT)
+BEGIN
+  UPDATE districtdues_club_member_fees SET payment_request_id = p_InstamojoPaymentID
+  WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id AND fk_DistrictDues_id = p_fk_District_Dues_id;
+  SELECT IFNULL(MAX(Pk_DistrictDues_club_member_fees_id), 0) INTO p_out_id FROM districtdues_club_member_fees
+  WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id AND fk_DistrictDues_id = p_fk_District_Dues_id;
+END$$
+
+CREATE PROCEDURE Web_Update_MembershipDues_PaymentDetails_V1(IN p_Pk_membership_member_fees_id INT,
+  IN p_Fk_membershipdues_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100), IN p_predirect_url VARCHAR(500), IN p_pwebhook VARCHAR(500))
+BEGIN
+  UPDATE membership_member_fees SET pid = p_pid, redirect_url = p_predirect_url, webhook_url = p_pwebhook, Modifiedby = p_Modifiedby
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipdues_id;
+  SELECT * FROM membership_member_fees WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_Update_DistrictDues_PaymentDetails(IN p_Pk_DistrictDues_club_member_fees_id INT,
+  IN p_fk_District_Dues_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100), IN p_predirect_url VARCHAR(500), IN p_pwebhook VARCHAR(500))
+BEGIN
+  UPDATE districtdues_club_member_fees SET pid = p_pid, redirect_url = p_predirect_url, webhook_url = p_pwebhook, Modifiedby = p_Modifiedby
+  WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id AND fk_DistrictDues_id = p_fk_District_Dues_id;
+  SELECT * FROM districtdues_club_member_fees WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id;
+END$$
+
+-- Stores a payment request record for a fee row; one with the same pid is replaced.
+CREATE PROCEDURE Web_Update_MembershipDues_PaymentDetails(IN p_Pk_membership_member_fees_id INT,
+  IN p_Fk_membershipdues_id INT, IN p_TFk_member_master_profile_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100),
+  IN p_puser VARCHAR(200), IN p_pphone VARCHAR(20), IN p_pemail VARCHAR(200), IN p_pbuyer_name VARCHAR(200),
+  IN p_pamount DECIMAL(12,2), IN p_ppurpose VARCHAR(200), IN p_pstatus VARCHAR(50), IN p_psend_sms TINYINT,
+  IN p_psend_email TINYINT, IN p_psms_status VARCHAR(50), IN p_pemail_status VARCHAR(50), IN p_pshorturl VARCHAR(500),
+  IN p_plongurl VARCHAR(500), IN p_predirect_url VARCHAR(500), IN p_pwebhook VARCHAR(500), IN p_pscheduled_at VARCHAR(50),
+  IN p_pexpires_at VARCHAR(50), IN p_pallow_repeated_payments TINYINT, IN p_pmark_fulfilled TINYINT,
+  IN p_presource_uri VARCHAR(500), IN p_Feestypeflag INT)
+BEGIN
+  REPLACE INTO instamojo_payment_request (Pk_membership_member_fees_id, Fk_membershipdues_id, fk_member_master_profile_id,
+    Modifiedby, Feestypeflag, pid, puser, pphone, pemail, pbuyer_name, pamount, ppurpose, pstatus, psend_sms, psend_email,
+    psms_status, pemail_status, pshorturl, plongurl, predirect_url, pwebhook, pscheduled_at, pexpires_at,
+    pallow_repeated_payments, pmark_fulfilled, presource_uri)
+  VALUES (p_Pk_membership_member_fees_id, p_Fk_membershipdues_id, p_TFk_member_master_profile_id, p_Modifiedby,
+    p_Feestypeflag, p_pid, p_puser, p_pphone, p_pemail, p_pbuyer_name, p_pamount, p_ppurpose, p_pstatus, p_psend_sms,
+    p_psend_email, p_psms_status, p_pemail_status, p_pshorturl, p_plongurl, p_predirect_url, p_pwebhook,
+    p_pscheduled_at, p_pexpires_at, p_pallow_repeated_payments, p_pmark_fulfilled, p_presource_uri);
+  SELECT * FROM instamojo_payment_request WHERE pk_request_id = LAST_INSERT_ID();
+END$$
+
+CREATE PROCEDURE Web_UpdateMembershipduespaidflag(IN p_Fk_membershipdues_id INT, IN p_Pk_membership_member_fees_id INT,
+  IN p_fk_membership_member_id INT, IN p_Feestype INT, IN p_Instamojopayment_id VARCHAR(100),
+  IN p_payment_status VARCHAR(50), IN p_payment_request_id VARCHAR(100))
+BEGIN
+  UPDATE membership_member_fees SET Instamojopayment_id = p_Instamojopayment_id, payment_status = p_payment_status,
+    payment_request_id = p_payment_request_id, is_paid = (p_payment_status = 'Credit')
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipdues_id;
+  SELECT * FROM membership_member_fees WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_UpdateMembershipduespaidflag_V1(IN p_Fk_membershipdues_id INT, IN p_Pk_membership_member_fees_id INT,
+  IN p_fk_membership_member_id INT, IN p_Feestype INT, IN p_Instamojopayment_id VARCHAR(100),
+  IN p_payment_status VARCHAR(50), IN p_payment_request_id VARCHAR(100))
+BEGIN
+  CALL Web_UpdateMembershipduespaidflag(p_Fk_membershipdues_id, p_Pk_membership_member_fees_id, p_fk_membership_member_id,
+    p_Feestype, p_Instamojopayment_id, p_payment_status, p_payment_request_id);
+END$$
+
+CREATE PROCEDURE Web_UpdateDistrictduespaidflag(IN p_fk_District_Dues_id INT, IN p_Pk_DistrictDues_club_member_fees_id INT,
+  IN p_fk_DistrictDues_Club_member_id INT, IN p_Feestype INT, IN p_Instamojopayment_id VARCHAR(100),
+  IN p_payment_status VARCHAR(50), IN p_payment_request_id VARCHAR(100))
+BEGIN
+  UPDATE districtdues_club_member_fees SET Instamojopayment_id = p_Instamojopayment_id, payment_status = p_payment_status,
+    payment_request_id = p_payment_request_id, is_paid = (p_payment_status = 'Credit')
+  WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id AND fk_DistrictDues_id = p_fk_District_Dues_id;
+  SELECT * FROM districtdues_club_member_fees WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_Update_MembershipDues_PaymentDetails_foroffline_V1(IN p_Pk_membership_member_fees_id INT,
+  IN p_Fk_membershipdues_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100), IN p_isonoffline INT, IN p_Paymenttype INT,
+  IN p_bankname VARCHAR(200), IN p_chequnumber VARCHAR(50), IN p_photo VARCHAR(200), IN p_givento VARCHAR(200),
+  IN p_BankTransactionID VARCHAR(100), IN p_paymentdate VARCHAR(30), IN p_remark VARCHAR(500))
+BEGIN
+  UPDATE membership_member_fees SET Modifiedby = p_Modifiedby, pid = p_pid, isonoffline = p_isonoffline,
+    Paymenttype = p_Paymenttype, bankname = p_bankname, chequnumber = p_chequnumber, photo = p_photo, givento = p_givento,
+    BankTransactionID = p_BankTransactionID, paymentdate = p_paymentdate, remark = p_remark, is_paid = 1
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipdues_id;
+  SELECT * FROM membership_member_fees WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_Update_DistrictDues_PaymentDetails_foroffline(IN p_Pk_DistrictDues_club_member_fees_id INT,
+  IN p_fk_DistrictDues_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100), IN p_isonoffline INT, IN p_Paymenttype INT,
+  IN p_bankname VARCHAR(200), IN p_chequnumber VARCHAR(50), IN p_photo VARCHAR(200), IN p_givento VARCHAR(200),
+  IN p_BankTransactionID VARCHAR(100), IN p_paymentdate VARCHAR(30), IN p_remark VARCHAR(500))
+BEGIN
+  UPDATE districtdues_club_member_fees SET Modifiedby = p_Modifiedby, pid = p_pid, isonoffline = p_isonoffline,
+    Paymenttype = p_Paymenttype, bankname = p_bankname, chequnumber = p_chequnumber, photo = p_photo, givento = p_givento,
+    BankTransactionID = p_BankTransactionID, paymentdate = p_paymentdate, remark = p_remark, is_paid = 1
+  WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id AND fk_DistrictDues_id = p_fk_DistrictDues_id;
+  SELECT * FROM districtdues_club_member_fees WHERE Pk_DistrictDues_club_member_fees_id = p_Pk_DistrictDues_club_member_fees_id;
+END$$
+
+DELIMITER ;

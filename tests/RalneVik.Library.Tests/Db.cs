@@ -65,6 +65,14 @@ namespace RalneVik.Library.Tests
         public static int Registration(int link, int member, int paid = 0) =>
             Insert("memberpayment", "fk_payment_id", link, "Fk_member_master_profile_id", member, "member_name", "Asha", "is_paid", paid);
 
+        public static int Dues(int club, string logo = "dues.png") =>
+            Insert("membershipdues", "fk_group_master_id", club, "purpose", "Dues", "purposelogo", logo, "purposeeventimage", "", "Background_image", "bg.png", "SelectedYear", ClubYear);
+
+        public static int Fee(int dues, int member, int feestype = 1) =>
+            Insert("membership_member_fees", "fk_membershipdues_id", dues, "fk_member_master_profile_id", member, "Feestype", feestype, "amount", 1200);
+
+        public static DataRow Row(string table, string key, int id) => Query($"SELECT * FROM {table} WHERE {key} = @p0", id).Rows[0];
+
         static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
         {
             conn.Open();
