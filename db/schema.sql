@@ -741,3 +741,141 @@ BEGIN
 END$$
 
 DELIMITER ;
+
+-- Cashfree orders (cls_membershipdues, cls_event_v2, cls_payment)
+CREATE TABLE cashfree_order (
+  pk_cashfree_order_id INT AUTO_INCREMENT PRIMARY KEY,
+  fk_memberpayment_id INT,
+  Pk_membership_member_fees_id INT,
+  Fk_membershipdues_id INT,
+  fk_member_master_profile_id INT,
+  Feestypeflag INT,
+  Modifiedby INT,
+  cf_order_id VARCHAR(50),
+  created_at DATETIME,
+  entity VARCHAR(50),
+  order_amount DECIMAL(12,2),
+  order_currency VARCHAR(10),
+  order_expiry_time DATETIME,
+  order_id VARCHAR(100),
+  order_note VARCHAR(500),
+  order_status VARCHAR(50),
+  order_tags VARCHAR(500),
+  payment_session_id VARCHAR(200),
+  payments_url VARCHAR(500),
+  refunds_url VARCHAR(500),
+  settlements_url VARCHAR(500)
+);
+
+DELIMITER $$
+
+CREATE PROCEDURE Web_cashfree_getMembershipduesMemberDetails(IN p_Fk_member_master_profile_id INT, IN p_fk_Membershipdues_id INT)
+BEGIN
+  CALL Web_getMembershipduesMemberDetails(p_Fk_member_master_profile_id, p_fk_Membershipdues_id);
+END$$
+
+CREATE PROCEDURE Web_cashfree_membershpdues_GetMembershipDuesMemberlistAndDetails(IN p_Fk_Membershipdues_id INT)
+BEGIN
+  CALL Web_membershpdues_GetMembershipDuesMemberlistAndDetails(p_Fk_Membershipdues_id);
+END$$
+
+-- Stores the gateway's order for a membership fee row and puts its ids on the row.
+CREATE PROCEDURE Web_cash_free_Update_MembershipDues_PaymentDetails(IN p_Pk_membership_member_fees_id INT,
+  IN p_Fk_membershipdues_id INT, IN p_Fk_member_master_profile_id INT, IN p_Modifiedby INT, IN p_Feestypeflag INT,
+  IN p_cf_order_id VARCHAR(50), IN p_created_at DATETIME, IN p_entity VARCHAR(50), IN p_order_amount DECIMAL(12,2),
+  IN p_order_currency VARCHAR(10), IN p_order_expiry_time DATETIME, IN p_order_id VARCHAR(100), IN p_order_note VARCHAR(500),
+  IN p_order_status VARCHAR(50), IN p_order_tags VARCHAR(500), IN p_payment_session_id VARCHAR(200),
+  IN p_payments_url VARCHAR(500), IN p_refunds_url VARCHAR(500), IN p_settlements_url VARCHAR(500))
+BEGIN
+  INSERT INTO cashfree_order (Pk_membership_member_fees_id, Fk_membershipdues_id, fk_member_master_profile_id, Modifiedby,
+    Feestypeflag, cf_order_id, created_at, entity, order_amount, order_currency, order_expiry_time, order_id, order_note,
+    order_status, order_tags, payment_session_id, payments_url, refunds_url, settlements_url)
+  VALUES (p_Pk_membership_member_fees_id, p_Fk_membershipdues_id, p_Fk_member_master_profile_id, p_Modifiedby,
+    p_Feestypeflag, p_cf_order_id, p_created_at, p_entity, p_order_amount, p_order_currency, p_order_expiry_time, p_order_id,
+    p_order_note, p_order_status, p_order_tags, p_payment_session_id, p_payments_url, p_refunds_url, p_settlements_url);
+  UPDATE membership_member_fees SET cf_order_id = p_cf_order_id, order_id = p_order_id, Modifiedby = p_Modifiedby
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id;
+  SELECT * FROM cashfree_order WHERE pk_cashfree_order_id = LAST_INSERT_ID();
+END$$
+
+-- Stores the gateway's order for an event link registration and puts its ids on the row.
+CREATE PROCEDURE Web_cash_free_Update_EventPaymentlink_PaymentDetails_v2(IN p_pk_memberpayment_id INT,
+  IN p_cf_order_id VARCHAR(50), IN p_created_at DATETIME, IN p_entity VARCHAR(50), IN p_order_amount DECIMAL(12,2),
+  IN p_order_currency VARCHAR(10), IN p_order_expiry_time DATETIME, IN p_order_id VARCHAR(100), IN p_order_note VARCHAR(500),
+  IN p_order_status VARCHAR(50), IN p_order_tags VARCHAR(500), IN p_payment_session_id VARCHAR(200),
+  IN p_payments_url VARCHAR(500), IN p_refunds_url VARCHAR(500), IN p_settlements_url VARCHAR(500))
+BEGIN
+  INSERT INTO cashfree_order (fk_memberpayment_id, cf_order_id, created_at, entity, order_amount, order_currency,
+    order_expiry_time, order_id, order_note, order_status, order_tags, payment_session_id, payments_url, refunds_url, settlements_url)
+  VALUES (p_pk_memberpayment_id, p_cf_order_id, p_created_at, p_entity, p_order_amount, p_order_currency,
+    p_order_expiry_time, p_order_id, p_order_note, p_order_status, p_order_tags, p_payment_session_id, p_payments_url,
+    p_refunds_url, p_settlements_url);
+  UPDATE memberpayment SET cf_order_id = p_cf_order_id, order_id = p_order_id WHERE pk_memberpayment_id = p_pk_memberpayment_id;
+  SELECT * FROM cashfree_order WHERE pk_cashfree_order_id = LAST_INSERT_ID();
+END$$
+
+CREATE PROCEDURE Web_cashfree_UpdateMembershipduespaidflag(IN p_Fk_membershipdues_id INT, IN p_Pk_membership_member_fees_id INT,
+  IN p_fk_membership_member_id INT, IN p_Feestype INT, IN p_cf_order_id VARCHAR(50), IN p_payment_status VARCHAR(50),
+  IN p_order_id VARCHAR(100))
+BEGIN
+  UPDATE membership_member_fees SET cf_order_id = p_cf_order_id, order_id = p_order_id, payment_status = p_payment_status,
+    is_paid = (p_payment_status = 'PAID')
+  WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id AND fk_membershipdues_id = p_Fk_membershipdues_id;
+  SELECT * FROM membership_member_fees WHERE Pk_membership_member_fees_id = p_Pk_membership_member_fees_id;
+END$$
+
+CREATE PROCEDURE Web_cashfree_Update_event_paymentlink_paidflag_v2(IN p_fk_memberpayment_id INT, IN p_cf_order_id VARCHAR(50),
+  IN p_payment_status VARCHAR(50), IN p_order_id VARCHAR(100))
+BEGIN
+  UPDATE memberpayment SET cf_order_id = p_cf_order_id, order_id = p_order_id, payment_status = p_payment_status,
+    is_paid = (p_payment_status = 'PAID')
+  WHERE pk_memberpayment_id = p_fk_memberpayment_id;
+  SELECT * FROM memberpayment WHERE pk_memberpayment_id = p_fk_memberpayment_id;
+END$$
+
+CREATE PROCEDURE Web_cashfree_MembershipDues_PaymentDetails_foroffline_V2(IN p_Pk_membership_member_fees_id INT,
+  IN p_Fk_membershipdues_id INT, IN p_Modifiedby INT, IN p_pid VARCHAR(100), IN p_isonoffline INT, IN p_Paymenttype INT,
+  IN p_bankname VARCHAR(200), IN p_chequnumber VARCHAR(50), IN p_photo VARCHAR(200), IN p_givento VARCHAR(200),
+  IN p_BankTransactionID VARCHAR(100), IN p_paymentdate VARCHAR(30), IN p_remark VARCHAR(500))
+BEGIN
+  CALL Web_Update_MembershipDues_PaymentDetails_foroffline_V1(p_Pk_membership_member_fees_id, p_Fk_membershipdues_id,
+    p_Modifiedby, p_pid, p_isonoffline, p_Paymenttype, p_bankname, p_chequnumber, p_photo, p_givento,
+    p_BankTransactionID, p_paymentdate, p_remark);
+END$$
+
+CREATE PROCEDURE web_cashfree_event_EventpaymentlinkDistrictlist(IN p_Fk_paymentID INT)
+BEGIN
+  CALL Web_Instamojo_BindDistrictlist(p_Fk_paymentID);
+END$$
+
+CREATE PROCEDURE web_cashfree_event_paymentlinkBindClublist_new(IN p_Fk_paymentID INT, IN p_fk_district_master_id INT)
+BEGIN
+  CALL Web_Instamojo_getBindClublist_new(p_Fk_paymentID, p_fk_district_master_id);
+END$$
+
+CREATE PROCEDURE web_cashfree_event_getEventpaymentlink_memberlist_v2(IN p_Fk_paymentID INT, IN p_Filter_Fk_club_id INT)
+BEGIN
+  CALL Web_Instamojo_getallmembersagainstlink(p_Fk_paymentID, 0, p_Filter_Fk_club_id);
+END$$
+
+CREATE PROCEDURE web_cashfree_event_getEventpaymentlinkDetails(IN p_Fk_member_master_profile_id INT, IN p_fk_payment_id INT)
+BEGIN
+  CALL Web_Instamojo_getlinkDetails_new(p_Fk_member_master_profile_id, p_fk_payment_id);
+END$$
+
+-- The stored order with that payment session and the row it pays for: 1 a membership fee, 2 an
+-- event link registration.
+CREATE PROCEDURE Web_cashfree_Payment_GetMaster_Data(IN p_TransactionType INT, IN p_SessionID VARCHAR(200))
+BEGIN
+  IF p_TransactionType = 1 THEN
+    SELECT f.*, o.payment_session_id, o.order_amount, o.order_currency, o.order_status
+    FROM cashfree_order o JOIN membership_fee_detail f ON f.Pk_membership_member_fees_id = o.Pk_membership_member_fees_id
+    WHERE o.payment_session_id = p_SessionID;
+  ELSE
+    SELECT d.*, o.payment_session_id, o.order_amount, o.order_currency, o.order_status
+    FROM cashfree_order o JOIN memberpayment_detail d ON d.pk_memberpayment_id = o.fk_memberpayment_id
+    WHERE o.payment_session_id = p_SessionID AND p_TransactionType = 2;
+  END IF;
+END$$
+
+DELIMITER ;
