@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using MySql.Data.MySqlClient;
 using RalneVik.Library.Utilities;
 using Xunit;
@@ -35,7 +36,7 @@ namespace RalneVik.Library.Tests
                 names.Add((string)namesAndValues[i]);
                 values.Add(namesAndValues[i + 1]);
             }
-            var marks = string.Join(",", names.ConvertAll(n => "@p" + names.IndexOf(n)));
+            var marks = string.Join(",", values.Select((v, i) => "@p" + i));
             using var conn = new MySqlConnection(GlobalVars.strConn);
             using var cmd = Command(conn, $"INSERT INTO {table} ({string.Join(",", names)}) VALUES ({marks})", values.ToArray());
             cmd.ExecuteNonQuery();
