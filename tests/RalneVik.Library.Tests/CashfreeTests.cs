@@ -44,7 +44,6 @@ namespace RalneVik.Library.Tests
             return vendors;
         }
 
-        static DataRow FeeRow(int id) => Db.Row("membership_member_fees", "Pk_membership_member_fees_id", id);
 
         [Fact]
         public void CashfreeDuesLookups()
@@ -69,10 +68,10 @@ namespace RalneVik.Library.Tests
 
             DataRow stored = cls_membershipdues.Update_MembershipDues_PaymentDetails(order, fee, 1, dues, member).Tables[0].Rows[0];
             Assert.Equal(order.payment_session_id, stored["payment_session_id"]);
-            Assert.Equal(order.cf_order_id.ToString(), FeeRow(fee)["cf_order_id"]);
+            Assert.Equal(order.cf_order_id.ToString(), Db.FeeRow(fee)["cf_order_id"]);
 
             cls_membershipdues.UpdateMembershipduespaidflag(dues, fee, member, 1, order.cf_order_id.ToString(), "PAID", order.order_id);
-            Assert.Equal("PAID 1", FeeRow(fee)["payment_status"] + " " + FeeRow(fee)["is_paid"]);
+            Assert.Equal("PAID 1", Db.FeeRow(fee)["payment_status"] + " " + Db.FeeRow(fee)["is_paid"]);
 
             cls_membershipdues.Root refused = cls_membershipdues.Create_order("http://127.0.0.1:8767/pg/", "orders", member.ToString(), "9000000001", "", "Asha", 1200m, "J20-refused", Vendors("vendor_id"), "", "");
             Assert.Null(refused.Order);
@@ -83,7 +82,7 @@ namespace RalneVik.Library.Tests
         public void CashfreeDuesPaidOffline()
         {
             cls_membershipdues.Update_MembershipDues_PaymentDetails_foroffline_V2(fee, dues, member, "J21-TX", 1, 3, "", "", "", "Treasurer", "NEFT-21", "2026-02-01", "");
-            Assert.Equal("NEFT-21 1", FeeRow(fee)["BankTransactionID"] + " " + FeeRow(fee)["is_paid"]);
+            Assert.Equal("NEFT-21 1", Db.FeeRow(fee)["BankTransactionID"] + " " + Db.FeeRow(fee)["is_paid"]);
         }
 
         [Fact]

@@ -74,6 +74,8 @@ namespace RalneVik.Library.Tests
 
         public static DataRow Row(string table, string key, int id) => Query($"SELECT * FROM {table} WHERE {key} = @p0", id).Rows[0];
 
+        public static DataRow FeeRow(int id) => Row("membership_member_fees", "Pk_membership_member_fees_id", id);
+
         static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
         {
             conn.Open();

@@ -19,7 +19,6 @@ namespace RalneVik.Library.Tests
             clubFee = Db.Insert("districtdues_club_member_fees", "fk_DistrictDues_id", districtDues, "fk_group_master_id", club, "fk_DistrictDues_Club_member_id", member, "amount", 5000);
         }
 
-        static DataRow FeeRow(int id) => Db.Row("membership_member_fees", "Pk_membership_member_fees_id", id);
         static DataRow ClubFeeRow(int id) => Db.Row("districtdues_club_member_fees", "Pk_DistrictDues_club_member_fees_id", id);
 
         [Fact]
@@ -48,7 +47,7 @@ namespace RalneVik.Library.Tests
         {
             Assert.Equal(fee, cls_marketplace.UpdateMembershipDues_InstamojoPayment_RequestID_V1("J17-REQ", fee, dues));
             Assert.Equal(0, cls_marketplace.UpdateMembershipDues_InstamojoPayment_RequestID_V1("J17-REQ", fee, dues + 1000));
-            Assert.Equal("J17-REQ", FeeRow(fee)["payment_request_id"]);
+            Assert.Equal("J17-REQ", Db.FeeRow(fee)["payment_request_id"]);
             Assert.Equal(clubFee, cls_marketplace.UpdateDistrictDues_InstamojoPayment_RequestID("J17-DREQ", clubFee, districtDues));
             Assert.Equal("J17-DREQ", ClubFeeRow(clubFee)["payment_request_id"]);
 
@@ -57,14 +56,14 @@ namespace RalneVik.Library.Tests
             Assert.Equal(new object[] { fee, member, 1200m }, new[] { request["Pk_membership_member_fees_id"], request["fk_member_master_profile_id"], request["pamount"] });
 
             cls_marketplace.Update_MembershipDues_PaymentDetails_V1(fee, dues, member, "J17-TX", "http://127.0.0.1/back", "http://127.0.0.1/hook");
-            Assert.Equal("J17-TX http://127.0.0.1/back", FeeRow(fee)["pid"] + " " + FeeRow(fee)["redirect_url"]);
+            Assert.Equal("J17-TX http://127.0.0.1/back", Db.FeeRow(fee)["pid"] + " " + Db.FeeRow(fee)["redirect_url"]);
             cls_marketplace.Update_DistrictDues_PaymentDetails(clubFee, districtDues, member, "J17-DTX", "", "");
             Assert.Equal("J17-DTX", ClubFeeRow(clubFee)["pid"]);
 
             cls_marketplace.UpdateMembershipduespaidflag(dues, fee, member, 1, "J17-PAY", "Credit", "J17-REQ");
-            Assert.Equal("J17-PAY 1", FeeRow(fee)["Instamojopayment_id"] + " " + FeeRow(fee)["is_paid"]);
+            Assert.Equal("J17-PAY 1", Db.FeeRow(fee)["Instamojopayment_id"] + " " + Db.FeeRow(fee)["is_paid"]);
             cls_marketplace.UpdateMembershipduespaidflag_V1(dues, fee, member, 1, "J17-PAY", "Failed", "J17-REQ");
-            Assert.Equal("Failed 0", FeeRow(fee)["payment_status"] + " " + FeeRow(fee)["is_paid"]);
+            Assert.Equal("Failed 0", Db.FeeRow(fee)["payment_status"] + " " + Db.FeeRow(fee)["is_paid"]);
             cls_marketplace.UpdateDistrictduespaidflag(districtDues, clubFee, member, 1, "J17-DPAY", "Credit", "J17-DREQ");
             Assert.Equal((sbyte)1, ClubFeeRow(clubFee)["is_paid"]);
             cls_marketplace.UpdateDistrictduespaidflag(districtDues, clubFee, member, 1, "J17-DPAY", "Failed", "J17-DREQ");
@@ -75,7 +74,7 @@ namespace RalneVik.Library.Tests
         public void DuesPaidOffline()
         {
             cls_marketplace.Update_MembershipDues_PaymentDetails_foroffline_V1(fee, dues, member, "J18-TX", 1, 2, "State Bank", "000123", "", "Treasurer", "", "2026-01-15", "cheque");
-            DataRow row = FeeRow(fee);
+            DataRow row = Db.FeeRow(fee);
             Assert.Equal(new object[] { "State Bank", "000123", "2026-01-15", (sbyte)1 }, new[] { row["bankname"], row["chequnumber"], row["paymentdate"], row["is_paid"] });
 
             cls_marketplace.Update_DistrictDues_PaymentDetails_foroffline(clubFee, districtDues, member, "J18-DTX", 1, 2, "State Bank", "000124", "", "Treasurer", "", "2026-01-16", "");

@@ -6,7 +6,7 @@ namespace RalneVik.Library.Tests
 {
     public class InstamojoLinkPaymentTests
     {
-        static DataRow Registration(int id) => Db.Query("SELECT * FROM memberpayment WHERE pk_memberpayment_id = @p0", id).Rows[0];
+        static DataRow Registration(int id) => Db.Row("memberpayment", "pk_memberpayment_id", id);
 
         [Fact]
         public void ALinkPaidThroughInstamojo()
