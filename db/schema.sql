@@ -466,7 +466,7 @@ BEGIN
     SELECT p_fk_payment_id, p_profile_id, m.member_name, m.fk_countrycode_id, m.MobileNumber, m.EmailID,
       (SELECT amount FROM paymentlink WHERE pk_payment_id = p_fk_payment_id)
     FROM member_master_profile m WHERE m.pk_member_master_profile_id = p_profile_id;
-    SET v_id = LAST_INSERT_ID();
+    SET v_id = IF(ROW_COUNT() > 0, LAST_INSERT_ID(), NULL);
   END IF;
   CALL Web_Instamojo_AddUpdateMemberonlineonlineentry_New(v_id, p_Instamojopayment_id, p_payment_status, p_payment_request_id);
 END$$

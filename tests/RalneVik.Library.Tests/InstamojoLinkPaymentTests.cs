@@ -37,6 +37,17 @@ namespace RalneVik.Library.Tests
         }
 
         [Fact]
+        public void APaymentForAnUnknownProfileChangesNoRegistration()
+        {
+            int club = Db.Club(Db.Insert("district_master", "DistrictNumber", "J14"));
+            int link = Db.Link(club, Db.ClubYear), member = Db.Member(club);
+            int row = (int)cls_marketplace.AddUpdateMemberonlineonlineentry(link, member, "J14-PAY-3", "Credit", "J14-REQ-3").Tables[0].Rows[0]["pk_memberpayment_id"];
+
+            Assert.Equal(0, cls_marketplace.AddUpdateMemberonlineonlineentry(link, 9999, "J14-PAY-4", "Credit", "J14-REQ-4").Tables[0].Rows.Count);
+            Assert.Equal("J14-PAY-3 J14-REQ-3", Registration(row)["Instamojopayment_id"] + " " + Registration(row)["payment_request_id"]);
+        }
+
+        [Fact]
         public void ASettlementIsStoredThenUpdated()
         {
             int id = cls_marketplace.UpdateSettlementDetails(7, "J15-SET", "sub-1", 250.5m, "membership", true, "done", 11, 12, 13);
