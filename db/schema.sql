@@ -864,15 +864,26 @@ BEGIN
 END$$
 
 -- The stored order with that payment session and the row it pays for: 1 a membership fee, 2 an
--- event link registration.
+-- event link registration. cf_order_id and order_id are the order's, not the row's latest.
 CREATE PROCEDURE Web_cashfree_Payment_GetMaster_Data(IN p_TransactionType INT, IN p_SessionID VARCHAR(200))
 BEGIN
   IF p_TransactionType = 1 THEN
-    SELECT f.*, o.payment_session_id, o.order_amount, o.order_currency, o.order_status
+    SELECT f.Pk_membership_member_fees_id, f.fk_membershipdues_id, f.fk_member_master_profile_id, f.Feestype, f.amount,
+      f.is_paid, f.payment_status, f.Instamojopayment_id, f.payment_request_id, o.cf_order_id, o.order_id, f.redirect_url,
+      f.webhook_url, f.pid, f.isonoffline, f.Paymenttype, f.bankname, f.chequnumber, f.photo, f.givento, f.BankTransactionID,
+      f.paymentdate, f.remark, f.Modifiedby, f.fk_group_master_id, f.purpose, f.SelectedYear, f.member_name, f.EmailID,
+      f.MobileNumber, o.payment_session_id, o.order_amount, o.order_currency, o.order_status
     FROM cashfree_order o JOIN membership_fee_detail f ON f.Pk_membership_member_fees_id = o.Pk_membership_member_fees_id
     WHERE o.payment_session_id = p_SessionID;
   ELSE
-    SELECT d.*, o.payment_session_id, o.order_amount, o.order_currency, o.order_status
+    SELECT d.pk_memberpayment_id, d.fk_payment_id, d.Fk_member_master_profile_id, d.member_name, d.fk_countrycode_id,
+      d.MobileNumber, d.EmailID, d.fk_tshirtsize_id, d.Fk_foodTypeId, d.foodtype, d.partnername, d.countryid,
+      d.partnermobilenumber, d.partneremailid, d.partnergender, d.remark, d.DistrictNumber, d.Clubname, d.amount, d.remark1,
+      d.remark2, d.fk_designation_id, d.transaction_id, d.fk_registration_type_id, d.Instamojopayment_id,
+      d.payment_request_id, d.payment_status, d.is_paid, d.redirect_url, d.webhook_url, d.Paymentgatewaytype,
+      o.cf_order_id, o.order_id, d.purpose, d.link_amount, d.purposelogo, d.purposeeventimage, d.Background_image,
+      d.Fk_userID, d.SelectedYear, d.is_event, d.fk_groupmaster_id, d.member_club_id, d.group_name, d.club_image,
+      o.payment_session_id, o.order_amount, o.order_currency, o.order_status
     FROM cashfree_order o JOIN memberpayment_detail d ON d.pk_memberpayment_id = o.fk_memberpayment_id
     WHERE o.payment_session_id = p_SessionID AND p_TransactionType = 2;
   END IF;

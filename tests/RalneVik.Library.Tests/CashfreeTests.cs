@@ -124,5 +124,22 @@ namespace RalneVik.Library.Tests
             Assert.Equal(fee, (int)found.Rows.Cast<DataRow>().Single()["Pk_membership_member_fees_id"]);
             Assert.Equal(0, cls_payment.GetMaster_Data(1, "session_unknown").Tables[0].Rows.Count);
         }
+
+        [Fact]
+        public void MasterDataGivesTheIdsOfTheOrderThatHoldsTheSession()
+        {
+            var first = new cls_membershipdues.Order { cf_order_id = 241, order_id = "J24-1-" + fee, payment_session_id = "session_J24_1_" + fee };
+            cls_membershipdues.Update_MembershipDues_PaymentDetails(first, fee, 1, dues, member);
+            cls_membershipdues.Update_MembershipDues_PaymentDetails(new cls_membershipdues.Order { cf_order_id = 242, order_id = "J24-2-" + fee, payment_session_id = "session_J24_2_" + fee }, fee, 1, dues, member);
+            DataRow found = cls_payment.GetMaster_Data(1, first.payment_session_id).Tables[0].Rows[0];
+            Assert.Equal(new object[] { fee, "241", first.order_id }, new[] { found["Pk_membership_member_fees_id"], found["cf_order_id"], found["order_id"] });
+
+            int row = Db.Registration(Db.Link(club, Db.ClubYear, "logo.png", 1), member);
+            var eventOrder = new cls_event_v2.Order { cf_order_id = 243, order_id = "J24-3-" + row, payment_session_id = "session_J24_3_" + row };
+            cls_event_v2.Update_EventPaymentlink_PaymentDetails(eventOrder, row);
+            cls_event_v2.Update_EventPaymentlink_PaymentDetails(new cls_event_v2.Order { cf_order_id = 244, order_id = "J24-4-" + row, payment_session_id = "session_J24_4_" + row }, row);
+            DataRow registration = cls_payment.GetMaster_Data(2, eventOrder.payment_session_id).Tables[0].Rows[0];
+            Assert.Equal(new object[] { row, "243", eventOrder.order_id }, new[] { registration["pk_memberpayment_id"], registration["cf_order_id"], registration["order_id"] });
+        }
     }
 }
