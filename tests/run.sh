@@ -3,7 +3,6 @@
 # need, starts MariaDB on 127.0.0.1 with db/schema.sql and the local servers, and runs dotnet test.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-root=$PWD
 work=/tmp/ralnevik-test
 mkdir -p "$work"
 
