@@ -24,6 +24,8 @@ namespace RalneVik.Library.Tests
             return table;
         }
 
+        public static string[] Column(DataTable table, string name) => table.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
+
         public static object Scalar(string sql, params object[] values) => Query(sql, values).Rows[0][0];
 
         // Insert("group_master", "group_name", "A", ...) adds one row and returns its new id.

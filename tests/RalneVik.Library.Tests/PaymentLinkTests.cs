@@ -10,8 +10,6 @@ namespace RalneVik.Library.Tests
         const string UserFolder = Db.Url + "Documents/Paymentlink/user42/";
         const string Thumb = Db.Url + "Documents/Group/thumb/";
 
-        static string[] Column(DataTable table, string name) => table.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         [Fact]
         public void AClubsLinksOfTheClubYearWithImageAddresses()
         {
@@ -22,15 +20,15 @@ namespace RalneVik.Library.Tests
             Db.Link(club, "2001-2002");
 
             DataTable links = cls_marketplace.getalllink(club).Tables[0];
-            Assert.Equal(new[] { UserFolder + "logo.png", "~/images/No_ImagesGallery.png" }, Column(links, "purposelogo"));
-            Assert.Equal(new[] { Thumb + "club.png", Thumb + "club.png" }, Column(links, "club_image"));
+            Assert.Equal(new[] { UserFolder + "logo.png", "~/images/No_ImagesGallery.png" }, Db.Column(links, "purposelogo"));
+            Assert.Equal(new[] { Thumb + "club.png", Thumb + "club.png" }, Db.Column(links, "club_image"));
 
             // The file server lacks missing.png; nogroupimg.png is the marker for no image.
             foreach (string image in new[] { "missing.png", "nogroupimg.png" })
             {
                 int other = Db.Club(district, image);
                 Db.Link(other, Db.ClubYear);
-                Assert.Equal(new[] { "" }, Column(cls_marketplace.getalllink(other).Tables[0], "club_image"));
+                Assert.Equal(new[] { "" }, Db.Column(cls_marketplace.getalllink(other).Tables[0], "club_image"));
             }
             Assert.False(cls_marketplace.CheckFile(Thumb + "missing.png"));
         }
@@ -45,18 +43,18 @@ namespace RalneVik.Library.Tests
             int guestRow = Db.Registration(link, Db.Member(guest));
 
             DataTable filtered = cls_marketplace.getallmembersagainstlink(link, owner, guest).Tables[0];
-            Assert.Equal(new[] { guestRow.ToString() }, Column(filtered, "pk_memberpayment_id"));
-            Assert.Equal(new[] { UserFolder + "logo.png" }, Column(filtered, "purposelogo"));
-            Assert.Equal(new[] { "" }, Column(filtered, "Background_image"));
+            Assert.Equal(new[] { guestRow.ToString() }, Db.Column(filtered, "pk_memberpayment_id"));
+            Assert.Equal(new[] { UserFolder + "logo.png" }, Db.Column(filtered, "purposelogo"));
+            Assert.Equal(new[] { "" }, Db.Column(filtered, "Background_image"));
             Assert.Equal(2, cls_marketplace.getallmembersagainstlink_new(link, 0).Tables[0].Rows.Count);
 
             DataSet districts = cls_marketplace.BindDistrictlist(link);
-            Assert.Equal(new[] { UserFolder + "ev.png" }, Column(districts.Tables[2], "purposeeventimage"));
+            Assert.Equal(new[] { UserFolder + "ev.png" }, Db.Column(districts.Tables[2], "purposeeventimage"));
             Assert.Contains(districts.Tables[0].Rows.Cast<DataRow>(), r => (int)r["pk_district_master_id"] == district);
 
             DataSet clubs = cls_marketplace.BindClublist(link, owner);
-            Assert.Equal(new[] { "1", "0" }, Column(clubs.Tables[0], "paid_count"));
-            Assert.Equal(new[] { Thumb + "club.png" }, Column(clubs.Tables[1], "club_image"));
+            Assert.Equal(new[] { "1", "0" }, Db.Column(clubs.Tables[0], "paid_count"));
+            Assert.Equal(new[] { Thumb + "club.png" }, Db.Column(clubs.Tables[1], "club_image"));
             Assert.Equal(2, cls_marketplace.BindClublist_new(link, district).Tables[0].Rows.Count);
         }
 
@@ -71,11 +69,11 @@ namespace RalneVik.Library.Tests
             Db.Insert("paymentlink_segregation", "fk_payment_id", link, "head_name", "Venue", "amount", 200);
 
             Assert.Equal("Picnic", cls_marketplace.getlinkDetails(row).Tables[0].Rows[0]["purpose"]);
-            Assert.Equal(new[] { row.ToString() }, Column(cls_marketplace.getlinkDetails_new(member, link).Tables[0], "pk_memberpayment_id"));
+            Assert.Equal(new[] { row.ToString() }, Db.Column(cls_marketplace.getlinkDetails_new(member, link).Tables[0], "pk_memberpayment_id"));
 
             DataTable heads = cls_marketplace.GetSegregationListofpaymentlink(link, member).Tables[0];
-            Assert.Equal(new[] { "Food", "Venue" }, Column(heads, "head_name"));
-            Assert.Equal(new[] { "1", "1" }, Column(heads, "is_paid"));
+            Assert.Equal(new[] { "Food", "Venue" }, Db.Column(heads, "head_name"));
+            Assert.Equal(new[] { "1", "1" }, Db.Column(heads, "is_paid"));
         }
 
         [Fact]
@@ -111,9 +109,9 @@ namespace RalneVik.Library.Tests
             Assert.Equal("T-11", row["transaction_id"]);
 
             Assert.Equal("Ravi", cls_marketplace.getEventpaymentlinkDetails(member, link).Tables[0].Rows[0]["partnername"]);
-            Assert.Equal(new[] { UserFolder + "logo.png" }, Column(cls_marketplace.EventpaymentlinkDistrictlist(link).Tables[2], "purposelogo"));
-            Assert.Equal(new[] { club.ToString() }, Column(cls_marketplace.EventpaymentlinkBindClublist_new(link, district).Tables[0], "pk_group_master_id"));
-            Assert.Equal(new[] { id.ToString() }, Column(cls_marketplace.getEventpaymentlink_memberlist(link, club).Tables[0], "pk_memberpayment_id"));
+            Assert.Equal(new[] { UserFolder + "logo.png" }, Db.Column(cls_marketplace.EventpaymentlinkDistrictlist(link).Tables[2], "purposelogo"));
+            Assert.Equal(new[] { club.ToString() }, Db.Column(cls_marketplace.EventpaymentlinkBindClublist_new(link, district).Tables[0], "pk_group_master_id"));
+            Assert.Equal(new[] { id.ToString() }, Db.Column(cls_marketplace.getEventpaymentlink_memberlist(link, club).Tables[0], "pk_memberpayment_id"));
         }
 
         [Fact]

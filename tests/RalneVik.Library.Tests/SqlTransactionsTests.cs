@@ -7,8 +7,12 @@ namespace RalneVik.Library.Tests
 {
     public class SqlTransactionsTests
     {
-        static void Write(MySqlTransaction tx, string name) =>
-            new MySqlCommand("INSERT INTO district_master (DistrictNumber, district_name) VALUES ('T1', '" + name + "')", tx.Connection, tx).ExecuteNonQuery();
+        static void Write(MySqlTransaction tx, string name)
+        {
+            var cmd = new MySqlCommand("INSERT INTO district_master (DistrictNumber, district_name) VALUES ('T1', @name)", tx.Connection, tx);
+            cmd.Parameters.AddWithValue("@name", name);
+            cmd.ExecuteNonQuery();
+        }
 
         static long Count(string name) => (long)Db.Scalar("SELECT COUNT(*) FROM district_master WHERE district_name = @p0", name);
 
