@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using CashfreeStub;
+using MySql.Data.MySqlClient;
 using RalneVik.Library.Cashfree_BO;
 using Xunit;
 
@@ -76,6 +77,9 @@ namespace RalneVik.Library.Tests
             cls_membershipdues.Root refused = cls_membershipdues.Create_order("http://127.0.0.1:8767/pg/", "orders", member.ToString(), "9000000001", "", "Asha", 1200m, "J20-refused", Vendors("vendor_id"), "", "");
             Assert.Null(refused.Order);
             Assert.Equal("authentication Failed", refused.ApplicationError.message);
+            Assert.Throws<NullReferenceException>(() => cls_membershipdues.Update_MembershipDues_PaymentDetails(refused.Order, fee, 1, dues, member));
+            // Nothing answers on port 1.
+            Assert.Null(cls_membershipdues.Create_order("http://127.0.0.1:1/pg/", "orders", member.ToString(), "9000000001", "", "Asha", 1200m, "J20-unanswered", Vendors("vendor_id"), "", ""));
         }
 
         [Fact]
@@ -83,6 +87,7 @@ namespace RalneVik.Library.Tests
         {
             cls_membershipdues.Update_MembershipDues_PaymentDetails_foroffline_V2(fee, dues, member, "J21-TX", 1, 3, "", "", "", "Treasurer", "NEFT-21", "2026-02-01", "");
             Assert.Equal("NEFT-21 1", Db.FeeRow(fee)["BankTransactionID"] + " " + Db.FeeRow(fee)["is_paid"]);
+            Assert.Throws<MySqlException>(() => cls_membershipdues.Update_MembershipDues_PaymentDetails_foroffline_V2(fee, dues, member, "J21-TX", 1, 3, "", "", "", "Treasurer", "NEFT-21", "2026-02-01", new string('r', 501)));
         }
 
         [Fact]
@@ -107,6 +112,9 @@ namespace RalneVik.Library.Tests
             cls_event_v2.Order order = cls_event_v2.Create_order(Gateway, "orders", member.ToString(), "9000000001", "asha@example.org", name, 500m, "J23-" + row, Vendors("vendor"), "http://127.0.0.1/back", "").Order;
             Assert.Equal(name, order.customer_details.customer_name);
             Assert.Equal(2, order.order_splits.Count);
+            cls_event_v2.Root refused = cls_event_v2.Create_order("http://127.0.0.1:8767/pg/", "orders", member.ToString(), "9000000001", "", name, 500m, "J23-refused", Vendors("vendor"), "", "");
+            Assert.Throws<NullReferenceException>(() => cls_event_v2.Update_EventPaymentlink_PaymentDetails(refused.Order, row));
+            Assert.Null(cls_event_v2.Create_order("http://127.0.0.1:1/pg/", "orders", member.ToString(), "9000000001", "", name, 500m, "J23-unanswered", Vendors("vendor"), "", ""));
 
             cls_event_v2.Update_EventPaymentlink_PaymentDetails(order, row);
             cls_event_v2.UpdateMembershipduespaidflag(row, order.cf_order_id.ToString(), "PAID", order.order_id);

@@ -123,8 +123,7 @@ namespace RalneVik.Library.Cashfree_BO
         }
         /// <summary>
         /// Saves or updates one member's registration for a payment link. The 23 parameters map one
-        /// to one onto the procedure's inputs. On any error the empty DataSet is returned, so
-        /// callers must check for tables.
+        /// to one onto the procedure's inputs. A database error is thrown to the caller.
         /// </summary>
         public static DataSet AddupdateEventPaymentlinkMemberdetails(int pk_memberpayment_id, int fk_paymentlink_id, int Fk_member_master_profile_id,string member_name,int fk_countrycode_id, string MobileNumber, string EmailID, int fk_tshirtsize_id, int Fk_foodTypeId, string partnername, int countryid, string partnermobilenumber, string partneremailid, string partnergender, string remark, string DistrictNumber, string Clubname, decimal amount, string remark1, string remark2 ,int fk_designation_id , string transaction_id, int Tfk_registration_type_id)
         {
@@ -160,7 +159,7 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
 
             return dsuserdetails;
@@ -196,14 +195,15 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
 
             return dsuserdetails;
         }
         /// <summary>
         /// Posts a new order to URL + Method. Returns a Root holding either the parsed Order or the
-        /// gateway's error, and returns null for any failure other than a WebException.
+        /// gateway's error, and returns null for any other failure, such as a WebException with no
+        /// response.
         /// </summary>
         public static Root Create_order(string URL, string Method, string customer_id_As_MemberID,string customer_phone_As_Memberphone
             , string customer_email_As_Memberemail, string customer_name_As_Membername, decimal order_amount, string order_id,DataTable Dt_VendorDetails,string var_return_url,string var_notify_url)
@@ -278,7 +278,7 @@ namespace RalneVik.Library.Cashfree_BO
                     }
                 }
             }
-            catch (WebException ex)
+            catch (WebException ex) when (ex.Response != null)
             {
                 // A non-success HTTP status arrives as a WebException. Its response body is parsed
                 // as ApplicationError.
@@ -309,8 +309,8 @@ namespace RalneVik.Library.Cashfree_BO
             return JsonConvert.ToString(value ?? "");
         }
         /// <summary>
-        /// Records the payment status against the member payment row and both order IDs. On any
-        /// error the empty DataSet is returned.
+        /// Records the payment status against the member payment row and both order IDs. A
+        /// database error is thrown to the caller.
         /// </summary>
         public static DataSet UpdateMembershipduespaidflag(int fk_memberpayment_id, string cf_order_id, string payment_status, string order_id)
         {
@@ -329,7 +329,7 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
 
             return ds1;

@@ -16,9 +16,8 @@ using System.Configuration;
 namespace RalneVik.Library.Cashfree_BO
 {
     /// <summary>
-    /// Data access and payment-order helpers for membership dues. Lookups rethrow their errors, but
-    /// the update methods swallow theirs and return an empty DataSet, so callers cannot tell a
-    /// failure from "no rows".
+    /// Data access and payment-order helpers for membership dues. Lookups and updates rethrow
+    /// their errors.
     /// </summary>
     public class cls_membershipdues
     {
@@ -295,11 +294,10 @@ namespace RalneVik.Library.Cashfree_BO
                     }
                 }
             }
-            catch (WebException webEx)
+            catch (WebException webEx) when (webEx.Response != null)
             {
                 // webEx.Response is null for failures with no response, such as DNS or timeout
-                // errors. httpResponse.StatusCode then throws out of this catch block to the
-                // caller, not to the generic catch.
+                // errors. Those go to the generic catch below.
                 using (WebResponse response = webEx.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
@@ -315,8 +313,8 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-                // Every non-web failure, such as a bad config or bad vendor data, collapses to a
-                // null result with no detail.
+                // Every failure without a gateway response, such as a bad config, bad vendor data
+                // or no answer, collapses to a null result with no detail.
                 ObjRoot = null;
             }
             return ObjRoot;
@@ -324,8 +322,8 @@ namespace RalneVik.Library.Cashfree_BO
 
 
         /// <summary>
-        /// Stores the order returned by the service against the member's fee row. Any database
-        /// error is swallowed and an empty DataSet is returned.
+        /// Stores the order returned by the service against the member's fee row. A database
+        /// error, or a null order, is thrown to the caller.
         /// </summary>
         public static System.Data.DataSet Update_MembershipDues_PaymentDetails(Order obj, 
                                                                                 int Pk_membership_member_fees_id,
@@ -368,7 +366,7 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return ds;
 
@@ -376,8 +374,7 @@ namespace RalneVik.Library.Cashfree_BO
 
 
         /// <summary>
-        /// Marks a due as paid from an order's payment status. Errors are swallowed and produce an
-        /// empty DataSet.
+        /// Marks a due as paid from an order's payment status. Errors are thrown to the caller.
         /// </summary>
         public static System.Data.DataSet UpdateMembershipduespaidflag(int Fk_membershipdues_id,
                                                                           int Pk_membership_member_fees_id,
@@ -407,7 +404,7 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return ds;
         }
@@ -454,7 +451,7 @@ namespace RalneVik.Library.Cashfree_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return ds;
         }
