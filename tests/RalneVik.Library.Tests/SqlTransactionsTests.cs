@@ -1,3 +1,4 @@
+using System.Threading;
 using MySql.Data.MySqlClient;
 using RalneVik.Library.DBHelper;
 using RalneVik.Library.Utilities;
@@ -33,6 +34,15 @@ namespace RalneVik.Library.Tests
             Assert.Equal(1, Count("tx committed"));
             Assert.NotSame(next, SqlTransactions.GetTransaction(GlobalVars.strConn));
             SqlTransactions.RollbackTransaction();
+
+            // A transaction begun and rolled back on another thread leaves this thread's one open.
+            MySqlTransaction mine = SqlTransactions.BeginTransaction(GlobalVars.strConn);
+            Write(mine, "tx of this thread");
+            var other = new Thread(() => { Write(SqlTransactions.BeginTransaction(GlobalVars.strConn), "tx of another thread"); SqlTransactions.RollbackTransaction(); });
+            other.Start();
+            other.Join();
+            SqlTransactions.CommitTransaction();
+            Assert.Equal(1, Count("tx of this thread"));
         }
     }
 }

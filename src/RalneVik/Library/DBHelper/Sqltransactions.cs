@@ -3,11 +3,12 @@ using MySql.Data.MySqlClient;
 namespace RalneVik.Library.DBHelper
 {
     /// <summary>
-    /// Holds one connection and one transaction in static fields, so every caller in the process
-    /// shares them.
+    /// Holds one connection and one transaction in thread-static fields, so every caller on a
+    /// thread shares them and concurrent requests on other threads do not.
     /// </summary>
     public sealed class SqlTransactions
     {
+        [System.ThreadStatic]
         private static MySqlConnection conn;
         public SqlTransactions()
         {
@@ -16,14 +17,15 @@ namespace RalneVik.Library.DBHelper
         public static MySqlConnection GetConnection(string connectionString)
         {
 
-            // The connection is created only once. Later calls return it whatever connection
-            // string they pass.
+            // The connection is created only once per thread. Later calls on that thread return it
+            // whatever connection string they pass.
             if (conn == null)
             {
                 conn = new MySqlConnection(connectionString);
             }
             return conn;
         }
+        [System.ThreadStatic]
         private static MySqlTransaction MySqlTransaction;
         public static MySqlTransaction BeginTransaction(string connectionString)
         {
