@@ -236,8 +236,10 @@ namespace RalneVik.Library.ValvaVio_BO
                 response = (System.Net.HttpWebResponse)request.GetResponse();
                 fileexist = true;
             }
-            catch
+            catch (Exception ex)
             {
+                // An error status's response is closed too, so its connection goes back to the pool.
+                (ex as System.Net.WebException)?.Response?.Close();
                 fileexist = false;
             }
             finally
@@ -611,13 +613,12 @@ namespace RalneVik.Library.ValvaVio_BO
                     new MySqlParameter("?p_payment_status",payment_status),
                     new MySqlParameter("?p_payment_request_id",payment_request_id)
                 };
-                // A failure is caught and ignored, so an empty DataSet with no tables is returned.
-                // Callers must check Tables.Count before reading results.
+                // A failure is thrown to the caller.
                 dsGetAllData = DBHelper.MySqlHelper.ExecuteDataset(GlobalVars.strConn, CommandType.StoredProcedure, "Web_Instamojo_AddUpdateMemberonlineonlineentry", param);
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -636,13 +637,12 @@ namespace RalneVik.Library.ValvaVio_BO
                     new MySqlParameter("?p_payment_status",payment_status),
                     new MySqlParameter("?p_payment_request_id",payment_request_id)
                 };
-                // As in the method above, a failed call returns an empty DataSet instead of
-                // throwing.
+                // As in the method above, a failed call is thrown to the caller.
                 dsGetAllData = DBHelper.MySqlHelper.ExecuteDataset(GlobalVars.strConn, CommandType.StoredProcedure, "Web_Instamojo_AddUpdateMemberonlineonlineentry_New", param);
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
 
@@ -669,13 +669,11 @@ namespace RalneVik.Library.ValvaVio_BO
                     new MySqlParameter("?p_payment_status",payment_status),
                     new MySqlParameter("?p_payment_request_id",payment_request_id)
                 };
-                // An empty DataSet is returned on failure. The paid flag may not have been updated
-                // even though no error reaches the caller.
                 dsGetAllData = DBHelper.MySqlHelper.ExecuteDataset(GlobalVars.strConn, CommandType.StoredProcedure, "Web_UpdateMembershipduespaidflag", param);
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
 
@@ -701,7 +699,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
 
@@ -727,13 +725,11 @@ namespace RalneVik.Library.ValvaVio_BO
                     new MySqlParameter("?p_payment_status",payment_status),
                     new MySqlParameter("?p_payment_request_id",payment_request_id)
                 };
-                // An empty DataSet is returned on failure, so callers cannot tell an error from an
-                // empty result.
                 dsGetAllData = DBHelper.MySqlHelper.ExecuteDataset(GlobalVars.strConn, CommandType.StoredProcedure, "Web_UpdateDistrictduespaidflag", param);
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
 
@@ -830,8 +826,8 @@ namespace RalneVik.Library.ValvaVio_BO
                 // of replacing them. This setting applies to the whole process, not just this
                 // client.
                 System.Net.ServicePointManager.SecurityProtocol |= System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
-                System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient();
-                System.Net.Mail.MailMessage mailobj = new System.Net.Mail.MailMessage();
+                using System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient();
+                using System.Net.Mail.MailMessage mailobj = new System.Net.Mail.MailMessage();
                 // FromMailID must be a valid address, or MailAddress throws before any mail is
                 // built.
                 System.Net.Mail.MailAddress fromAddress = new System.Net.Mail.MailAddress(FromMailID);
@@ -1001,7 +997,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return result;
         }
@@ -1047,7 +1043,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1092,7 +1088,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1117,7 +1113,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1140,7 +1136,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1173,7 +1169,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1203,7 +1199,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return dsGetAllData;
         }
@@ -1494,7 +1490,7 @@ namespace RalneVik.Library.ValvaVio_BO
 
         #region Membership dues and Event payment editable
         /// <summary>
-        /// Adds or updates a member's event-link entry. On failure it returns an empty DataSet.
+        /// Adds or updates a member's event-link entry. A failure is thrown to the caller.
         /// </summary>
         public static DataSet AddupdateEventPaymentlinkMemberdetails(int pk_memberpayment_id, int fk_paymentlink_id, int Fk_member_master_profile_id, string member_name, int fk_countrycode_id, string MobileNumber, string EmailID, int fk_tshirtsize_id, int Fk_foodTypeId, string partnername, int countryid, string partnermobilenumber, string partneremailid, string partnergender, string remark, string DistrictNumber, string Clubname, string amount,string remark1,string remark2,int fk_designation_id,string transaction_id)
         {
@@ -1532,7 +1528,7 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
             return result;
         }
@@ -1577,8 +1573,8 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-                // Unlike the update methods that swallow errors, this one rethrows, so the caller
-                // sees database failures.
+                // Like the update methods, this one rethrows, so the caller sees database
+                // failures.
                 throw ex;
             }
             return ID;
@@ -1656,9 +1652,8 @@ namespace RalneVik.Library.ValvaVio_BO
             }
             catch (Exception ex)
             {
-
+                throw ex;
             }
-            // A failed update returns an empty DataSet instead of throwing.
             return dsGetAllData;
         }
         #endregion
